@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AvatarObject {
+    public GameObject[] gameObjects;
+    public string name;
+}
