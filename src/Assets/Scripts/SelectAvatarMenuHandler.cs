@@ -9,7 +9,7 @@ public class SelectAvatarMenuHandler : MenuHandler
 
     public void OnSelectButtonClicked()
     {
-
+        OnAvatarButtonClicked(avatarDropdown.value);
     }
 
     public override void OnBackButtonPressed()

@@ -85,6 +85,24 @@ public class BrowseMenuHandler : MenuHandler {
     }
 
     public void OnSearchButtonClicked() {
+        PopupInputFieldHandler.OnPopupInputFieldFinishAction += OnSearchEntered;
+        PopupInputFieldHandler.OnPopupInputFieldCancelAction += OnSearchCanceled;
+        guiHandler.ShowPopupInputFieldPanel("Search", "Enter text to search for bots", "Search");
+    }
+
+    private void OnSearchEntered(string filter) {
+        OnSearchCanceled();
+        BrowseConfig browse = new BrowseConfig();
+        browse.type = "Bot";
+        browse.filter = filter;
+        this.browse = browse;
+        page = 0;
+        ResetView();
+    }
+
+    private void OnSearchCanceled() {
+        PopupInputFieldHandler.OnPopupInputFieldFinishAction -= OnSearchEntered;
+        PopupInputFieldHandler.OnPopupInputFieldCancelAction -= OnSearchCanceled;
     }
 
     public void OnMenuItemSelected(BaseEventData data) {

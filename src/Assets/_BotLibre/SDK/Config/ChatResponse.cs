@@ -1,0 +1,6 @@
+namespace BotLibre.SDK.Config {
+    // A bot's reply.
+    public class ChatResponse {
+        public string conversation, message, emote, speech;
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity's Animator: remembers the triggers set and the bools.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public class Animator : Component {
+        public List<string> triggers = new List<string>();
+        public Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { return bools.ContainsKey(name) && bools[name]; }
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for Unity's Camera.
+namespace UnityEngine {
+    public class Camera : Component {
+        public Color backgroundColor;
+    }
+}

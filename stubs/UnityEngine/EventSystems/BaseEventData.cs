@@ -1,0 +1,6 @@
+// Stand-in for Unity's BaseEventData.
+namespace UnityEngine.EventSystems {
+    public class BaseEventData {
+        public GameObject selectedObject;
+    }
+}

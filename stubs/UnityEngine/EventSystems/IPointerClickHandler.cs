@@ -1,0 +1,6 @@
+// Stand-in for Unity's IPointerClickHandler.
+namespace UnityEngine.EventSystems {
+    public interface IPointerClickHandler {
+        void OnPointerClick(PointerEventData eventData);
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for Unity's Material.
+namespace UnityEngine {
+    public class Material : Object {
+        public Color color;
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's Screen.
+namespace UnityEngine {
+    public static class Screen {
+        public static bool fullScreen;
+        public static int sleepTimeout;
+    }
+}

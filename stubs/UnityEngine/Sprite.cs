@@ -1,0 +1,11 @@
+// Stand-in for Unity's Sprite.
+namespace UnityEngine {
+    public class Sprite : Object {
+        public Texture2D texture;
+        public Rect rect;
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
+            return new Sprite { texture = texture, rect = rect, name = "sprite " + texture.width + "x" + texture.height };
+        }
+    }
+}

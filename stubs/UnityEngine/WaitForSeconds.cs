@@ -1,0 +1,8 @@
+// Stand-in for Unity's WaitForSeconds (simulated time).
+namespace UnityEngine {
+    public class WaitForSeconds {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+}
