@@ -101,7 +101,7 @@ public static class App {
         }
         MethodInfo method = handler.GetType().GetMethod(target.Split('.')[1]);
         object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(int) ? int.Parse(arg) : p.ParameterType == typeof(string) ? arg
-            : (object)new BaseEventData { selectedObject = handler.gameObject }).ToArray();
+            : p.ParameterType == typeof(BaseEventData) ? new BaseEventData { selectedObject = handler.gameObject } : p.DefaultValue).ToArray();
         try {
             method.Invoke(handler, args);
         } catch (TargetInvocationException e) {

@@ -39,13 +39,15 @@ namespace UnityEngine {
             }
         }
 
-        internal void Tick(bool update) {
+        internal bool Tick(bool update) {
             if (!update && !started) {
                 started = true;
                 Call("Start");
+                return true;
             } else if (update && live) {
                 Call("Update");
             }
+            return false;
         }
 
         internal override void ResetCopy() { awoken = started = live = false; }

@@ -23,7 +23,7 @@ namespace UnityEngine {
             }
             go.transform.Attach(null);
             SceneManager.roots.Remove(go);
-            go.ForEach(g => g.destroyed = true);
+            go.ForEach(g => g.components.ForEach(c => c.destroyed = g.destroyed = true));
             go.Refresh();
         }
 

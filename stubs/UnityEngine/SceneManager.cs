@@ -22,7 +22,7 @@ namespace UnityEngine.SceneManagement {
             loaded = false;
         }
 
-        public static void RunFrame() {
+        public static bool RunFrame() {
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
             foreach (GameObject root in roots.ToArray()) {
                 root.ForEach(g => g.components.ForEach(c => {
@@ -31,7 +31,7 @@ namespace UnityEngine.SceneManagement {
                     }
                 }));
             }
-            behaviours.ForEach(b => b.Tick(false));
+            bool started = behaviours.FindAll(b => b.Tick(false)).Count > 0;
             behaviours.ForEach(b => b.Tick(true));
             foreach (Coroutine c in coroutines.ToArray()) {
                 if (coroutines.Contains(c)) {
@@ -40,14 +40,15 @@ namespace UnityEngine.SceneManagement {
             }
             Input.EndFrame();
             Time.time += Time.deltaTime;
+            return started;
         }
 
-        // Runs frames until no coroutine waits (at most the given simulated seconds).
+        // Runs frames until two in a row start nothing and leave no coroutine waiting (at most the given simulated seconds).
         public static void RunUntilIdle(float maxSeconds = 120f) {
             float end = Time.time + maxSeconds;
-            do {
-                RunFrame();
-            } while (coroutines.Count > 0 && Time.time < end);
+            for (int quiet = 0; quiet < 2 && Time.time < end; ) {
+                quiet = RunFrame() || coroutines.Count > 0 ? 0 : quiet + 1;
+            }
         }
     }
 }

@@ -47,8 +47,8 @@ public class MainMenuHandler : MenuHandler
     {
         if (BotLibreHandler.user == null)
         {
-            this.guiHandler.ShowPopupPanel("Error", "You must sign in first.");
             this.guiHandler.ShowLoginMenu();
+            this.guiHandler.ShowPopupPanel("Error", "You must sign in first.");
             return;
         }
 
