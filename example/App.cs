@@ -40,19 +40,18 @@ public static class App {
 
     // Runs one command and the frames after it; returns what changed on screen and the new log lines.
     public static string Do(string command) {
-        string[] words = command.Trim().Split(new char[] { ' ' }, 2);
-        string rest = words.Length > 1 ? words[1] : "";
-        string error = null;
+        string[] words = (command.Trim() + "  ").Split(new char[] { ' ' }, 3);
+        string rest = (words[1] + " " + words[2]).Trim(), error = null;
         try {
             switch (words[0]) {
-                case "set": error = Set(rest.Split(new char[] { ' ' }, 2)[0], rest.Contains(" ") ? rest.Split(new char[] { ' ' }, 2)[1] : ""); break;
-                case "click": error = Click(rest.Split(' ')[0], rest.Contains(" ") ? rest.Split(new char[] { ' ' }, 2)[1] : null); break;
+                case "set": error = Set(words[1], words[2].Trim()); break;
+                case "click": error = Click(words[1], words[2].Trim()); break;
                 case "key": Input.PressKey(KeyCode.Escape); break;
-                case "drag": Input.DragMouse(new Vector2(Number(rest.Split(' ')[0]), Number(rest.Split(' ')[1]))); break;
+                case "drag": Input.DragMouse(new Vector2(Number(words[1]), Number(words[2]))); break;
                 case "hear": error = SpeechRecognizer.Hear(rest) ? null : "the phone is not listening"; break;
                 case "link": error = Link(int.Parse(rest)); break;
                 case "show": return string.Join("\n", Describe().Concat(Log()));
-                default: error = "commands: set Handler.field value, click Handler.Method [arg], key escape, drag dx dy, hear words, link n, show, quit"; break;
+                default: error = "unknown command (see README)"; break;
             }
         } catch (Exception e) {
             error = e.Message;
@@ -149,12 +148,11 @@ public static class App {
         }
         foreach (GameObject avatar in UnityEngine.Object.FindObjectOfType<AvatarHandler>().avatars.Where(a => a.activeInHierarchy)) {
             SkinnedMeshRenderer mesh = avatar.GetComponent<SkinnedMeshRenderer>();
-            Animator animator = avatar.GetComponent<Animator>();
             AudioSource audio = avatar.GetComponent<AudioSource>();
             lines.Add("avatar " + avatar.name + ": blendshapes " + string.Join(" ", mesh.sharedMesh.blendShapeNames.Select((n, i) => n + "=" + mesh.GetBlendShapeWeight(i)))
                 + "; objects " + string.Join(" ", avatar.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.gameObject.name))
-                + "; triggers " + string.Join(" ", animator.triggers) + "; bools " + string.Join(" ", animator.bools.Where(b => b.Value).Select(b => b.Key))
-                + (audio.clip != null ? "; speech " + audio.clip.length.ToString("0.00", CultureInfo.InvariantCulture) + "s" + (audio.isPlaying ? " playing" : "") : ""));
+                + "; triggers " + string.Join(" ", avatar.GetComponent<Animator>().triggers) + "; bools " + string.Join(" ", avatar.GetComponent<Animator>().bools.Where(b => b.Value).Select(b => b.Key))
+                + (audio.clip != null ? "; speech " + audio.clip.length.ToString("0.00", CultureInfo.InvariantCulture) + "s" : ""));
         }
         TouchCamera camera = UnityEngine.Object.FindObjectOfType<TouchCamera>();
         lines.Add("camera " + camera.transform.position + " yaw " + camera.transform.eulerAngles.y + " background " + camera.GetComponent<Camera>().backgroundColor);
@@ -162,20 +160,20 @@ public static class App {
     }
 
     private static string State(GameObject o) {
-        Selectable selectable = o.GetComponent<Selectable>();
-        string disabled = selectable != null && !selectable.interactable ? " (disabled)" : "";
-        if (o.GetComponent<Text>() != null) return o.GetComponent<Text>().text;
-        if (o.GetComponent<TextMeshProUGUI>() != null) return o.GetComponent<TextMeshProUGUI>().text.Replace("\n", " | ");
-        if (o.GetComponent<InputField>() != null) return "[" + o.GetComponent<InputField>().text + "]";
-        if (o.GetComponent<Toggle>() != null) return (o.GetComponent<Toggle>().isOn ? "on" : "off") + disabled;
-        if (o.GetComponent<Slider>() != null) return "" + o.GetComponent<Slider>().value;
-        if (o.GetComponent<Dropdown>() != null) {
-            Dropdown d = o.GetComponent<Dropdown>();
+        Component c = o.GetComponent<MonoBehaviour>();
+        string disabled = c is Selectable && !((Selectable)c).interactable ? " (disabled)" : "";
+        if (c is Text) return ((Text)c).text;
+        if (c is TextMeshProUGUI) return ((TextMeshProUGUI)c).text.Replace("\n", " | ");
+        if (c is InputField) return "[" + ((InputField)c).text + "]";
+        if (c is Toggle) return (((Toggle)c).isOn ? "on" : "off") + disabled;
+        if (c is Slider) return "" + ((Slider)c).value;
+        if (c is Dropdown) {
+            Dropdown d = (Dropdown)c;
             IEnumerable<string> options = d.options.Select((opt, i) => (i == d.value ? "*" : "") + opt.text + (opt.image != null ? " (" + opt.image.name + ")" : ""));
             return d.options.Count > 12 ? options.ElementAt(d.value) + " of " + d.options.Count : string.Join(" | ", options);
         }
-        if (o.GetComponent<Image>() != null && o.GetComponent<Image>().sprite != null) return o.GetComponent<Image>().sprite.name;
-        return o.GetComponentsInChildren<Transform>().Length == 1 || o.GetComponent<Button>() != null ? "button" + disabled : null;
+        if (c is Image && ((Image)c).sprite != null) return ((Image)c).sprite.name;
+        return o.GetComponentsInChildren<Transform>().Length == 1 || c is Button ? "button" + disabled : null;
     }
 
     private static string Path(Transform t, Transform panel) {

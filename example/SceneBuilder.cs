@@ -72,10 +72,8 @@ public static class SceneBuilder {
         foreach (Button button in new Button[] { chat.panButton, chat.rotateButton, chat.zoomButton, chat.centerButton }) {
             button.image = button.gameObject.AddComponent<Image>();
         }
-        chat.lightBackgroundColor = Color.white;
-        chat.lightFloorColor = new Color(0.8f, 0.8f, 0.8f);
-        chat.darkBackgroundColor = Color.black;
-        chat.darkFloorColor = new Color(0.2f, 0.2f, 0.2f);
+        chat.lightBackgroundColor = chat.lightFloorColor = Color.white;
+        chat.darkBackgroundColor = chat.darkFloorColor = Color.black;
         Options(chat.menuDropdown, "Device Voice", "Switch Avatar", "Customize Avatar", "Dark Background");
         chat.menuDropdown.onValueChanged.AddListener(v => chat.OnMenuItemSelected());
 
@@ -115,8 +113,7 @@ public static class SceneBuilder {
         model.emotions = new Emotion[] {
             new Emotion { emotion = "HAPPY", useBlendShape = true, blendShapeIndex = 0, blendShapeAmount = 100, blendShapeTime = 2, useAnimationTrigger = true, animationTrigger = "Happy" },
             new Emotion { emotion = "SAD", useBlendShape = true, blendShapeIndex = 1, blendShapeAmount = 80, blendShapeTime = 2, useAnimationBool = true, animationBool = "Sad", animationBoolTime = 2 },
-            new Emotion { emotion = "LOVE", useAnimationTrigger = true, animationTrigger = "Love" },
-            new Emotion { emotion = "ANGER", useAnimationBool = true, animationBool = "Angry", animationBoolTime = 1 }
+            new Emotion { emotion = "LOVE", useAnimationTrigger = true, animationTrigger = "Love" }
         };
         if (customizable) {
             AvatarCustomization customization = avatar.AddComponent<AvatarCustomization>();

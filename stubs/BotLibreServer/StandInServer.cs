@@ -129,7 +129,6 @@ public class StandInServer
                 var t = bots.FirstOrDefault(b => A(b, "isTemplate") == "true" && (A(b, "name") == A(r, "template") || A(b, "id") == A(r, "template")))
                     ?? throw Fail(404, "No template " + A(r, "template"));
                 var nb = new XElement(t);
-                foreach (var s in "thumbsUp thumbsDown stars size rank wins losses connects dailyConnects weeklyConnects monthlyConnects".Split(' ')) nb.SetAttributeValue(s, 0);
                 foreach (var (k, v) in new[] { ("id", "" + (bots.Max(b => int.Parse(A(b, "id"))) + 1)), ("name", name), ("creator", A(u, "user")),
                     ("creationDate", DateTime.Now.ToString("yyyy-MM-dd")), ("isPrivate", A(r, "isPrivate") != "false" ? "true" : "false"), ("isTemplate", "false"), ("template", A(t, "name")) })
                     nb.SetAttributeValue(k, v);

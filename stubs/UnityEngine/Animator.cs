@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: remembers the triggers set and the bools.
+// Stand-in for Unity's Animator: remembers the triggers and bools set.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -8,6 +8,5 @@ namespace UnityEngine {
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.ContainsKey(name) && bools[name]; }
     }
 }

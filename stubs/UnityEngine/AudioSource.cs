@@ -1,12 +1,8 @@
-// Stand-in for Unity's AudioSource: plays a clip for its length in simulated time.
+// Stand-in for Unity's AudioSource: the phone's speaker; playing takes the clip's length.
 namespace UnityEngine {
     public class AudioSource : Component {
         public AudioClip clip;
-        private float endTime = -1f;
 
-        public bool isPlaying { get { return clip != null && Time.time < endTime; } }
-
-        public void Play() { endTime = Time.time + clip.length; }
-        public void Stop() { endTime = -1f; }
+        public void Play() { Debug.Log("Playing " + clip.length + "s"); }
     }
 }

@@ -1,4 +1,4 @@
 // Stand-in for Unity's AudioType.
 namespace UnityEngine {
-    public enum AudioType { UNKNOWN, WAV }
+    public enum AudioType { WAV }
 }

@@ -1,13 +1,11 @@
 // Stand-in for Unity's MonoBehaviour: magic methods (also private, also in a base class) and coroutines.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
     public class MonoBehaviour : Component {
-        private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         private bool awoken, started;
         internal bool live;
 
@@ -54,12 +52,9 @@ namespace UnityEngine {
 
         // An exception in a magic method is logged, as Unity does, and the game goes on.
         private void Call(string name) {
-            string key = GetType().FullName + "." + name;
-            if (!methods.TryGetValue(key, out MethodInfo m)) {
-                for (Type t = GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType) {
-                    m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                }
-                methods[key] = m;
+            MethodInfo m = null;
+            for (Type t = GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType) {
+                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             }
             if (m == null) {
                 return;

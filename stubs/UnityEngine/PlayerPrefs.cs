@@ -13,13 +13,7 @@ namespace UnityEngine {
         private static Dictionary<string, string> Prefs {
             get {
                 if (prefs == null) {
-                    prefs = new Dictionary<string, string>();
-                    if (File.Exists(FilePath)) {
-                        foreach (string line in File.ReadAllLines(FilePath)) {
-                            string[] pair = line.Split('\t');
-                            prefs[pair[0]] = pair[1];
-                        }
-                    }
+                    prefs = File.Exists(FilePath) ? File.ReadAllLines(FilePath).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
                 }
                 return prefs;
             }

@@ -2,10 +2,9 @@
 namespace UnityEngine {
     public class Sprite : Object {
         public Texture2D texture;
-        public Rect rect;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-            return new Sprite { texture = texture, rect = rect, name = "sprite " + texture.width + "x" + texture.height };
+            return new Sprite { texture = texture, name = "sprite " + texture.width + "x" + texture.height };
         }
     }
 }

@@ -6,9 +6,6 @@ namespace UnityEngine {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         internal static Texture2D FromPNG(byte[] png) {
-            if (png == null || png.Length < 24) {
-                return new Texture2D(8, 8);
-            }
             return new Texture2D(png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19], png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
         }
     }

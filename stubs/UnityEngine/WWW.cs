@@ -3,12 +3,10 @@ using UnityEngine.Networking;
 
 namespace UnityEngine {
     public class WWW {
-        public string url, error;
         public byte[] bytes;
 
         public WWW(string url) {
-            this.url = url;
-            bytes = UnityWebRequest.Fetch(url, out error);
+            bytes = UnityWebRequest.Fetch(url, out string error);
         }
 
         public Texture2D texture { get { return Texture2D.FromPNG(bytes); } }

@@ -2,6 +2,5 @@
 namespace TMPro {
     public class TMP_TextInfo {
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
-        public int linkCount { get { return linkInfo.Length; } }
     }
 }
