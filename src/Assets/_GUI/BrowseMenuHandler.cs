@@ -86,12 +86,12 @@ public class BrowseMenuHandler : MenuHandler {
 
     public void OnSearchButtonClicked() {
         PopupInputFieldHandler.OnPopupInputFieldFinishAction += OnSearchEntered;
-        PopupInputFieldHandler.OnPopupInputFieldCancelAction += OnSearchCanceled;
+        PopupInputFieldHandler.OnPopupInputFieldCancelAction += OnSearchClosed;
         guiHandler.ShowPopupInputFieldPanel("Search", "Enter text to search for bots", "Search");
     }
 
     private void OnSearchEntered(string filter) {
-        OnSearchCanceled();
+        OnSearchClosed();
         BrowseConfig browse = new BrowseConfig();
         browse.type = "Bot";
         browse.filter = filter;
@@ -100,9 +100,9 @@ public class BrowseMenuHandler : MenuHandler {
         ResetView();
     }
 
-    private void OnSearchCanceled() {
+    private void OnSearchClosed() {
         PopupInputFieldHandler.OnPopupInputFieldFinishAction -= OnSearchEntered;
-        PopupInputFieldHandler.OnPopupInputFieldCancelAction -= OnSearchCanceled;
+        PopupInputFieldHandler.OnPopupInputFieldCancelAction -= OnSearchClosed;
     }
 
     public void OnMenuItemSelected(BaseEventData data) {
