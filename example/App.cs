@@ -59,7 +59,13 @@ public static class App {
         SceneManager.RunUntilIdle();
         List<string> before = screen;
         screen = Describe();
-        List<string> lines = screen.Where(l => !before.Contains(l)).Concat(Log()).ToList();
+        List<string> lines = new List<string>();
+        string panel = null;
+        foreach (string l in before) {
+            panel = l.StartsWith("[") ? l : panel;
+            lines.Add(screen.Contains(l) ? null : l.StartsWith("[") ? "closed " + l : l.StartsWith("  ") && screen.Contains(panel) ? "- " + l.Trim() : null);
+        }
+        lines = lines.Where(l => l != null).Concat(screen.Where(l => !before.Contains(l))).Concat(Log()).ToList();
         if (error != null) {
             lines.Insert(0, "! " + error);
         }
@@ -104,7 +110,7 @@ public static class App {
         try {
             method.Invoke(handler, args);
         } catch (TargetInvocationException e) {
-            Debug.LogError(e.InnerException);
+            Debug.LogError(e.InnerException.Message);
         }
         return null;
     }
@@ -173,7 +179,7 @@ public static class App {
             return d.options.Count > 12 ? options.ElementAt(d.value) + " of " + d.options.Count : string.Join(" | ", options);
         }
         if (c is Image && ((Image)c).sprite != null) return ((Image)c).sprite.name;
-        return o.GetComponentsInChildren<Transform>().Length == 1 || c is Button ? "button" + disabled : null;
+        return o.name.EndsWith("Button") || c is Button ? "button" + disabled : null;
     }
 
     private static string Path(Transform t, Transform panel) {

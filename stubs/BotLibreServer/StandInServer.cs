@@ -116,10 +116,9 @@ public class StandInServer
             case "get-instances":
                 u = Me(r);
                 var mine = A(r, "typeFilter") == "Personal";
-                if (mine && u == null) throw Fail(403, "You must sign in to see your bots");
                 int.TryParse(A(r, "page"), out var page);
                 return new XElement("instances", bots.Where(b => A(r, "type") is "" or "Bot"
-                        && (mine ? A(b, "creator") == A(u, "user") : A(b, "isPrivate") != "true" && A(b, "isTemplate") != "true")
+                        && (mine ? A(b, "creator") == A(u ?? r, "user") : A(b, "isPrivate") != "true" && A(b, "isTemplate") != "true")
                         && (A(b, "name") + " " + (string)b.Element("description")).Contains(A(r, "filter"), StringComparison.OrdinalIgnoreCase))
                     .Skip(Math.Max(page, 0) * 56).Take(56).Select(Out));
             case "create-instance":
@@ -129,6 +128,7 @@ public class StandInServer
                 var t = bots.FirstOrDefault(b => A(b, "isTemplate") == "true" && (A(b, "name") == A(r, "template") || A(b, "id") == A(r, "template")))
                     ?? throw Fail(404, "No template " + A(r, "template"));
                 var nb = new XElement(t);
+                foreach (var s in "thumbsUp thumbsDown stars size rank wins losses connects dailyConnects weeklyConnects monthlyConnects".Split(' ')) nb.SetAttributeValue(s, 0);
                 foreach (var (k, v) in new[] { ("id", "" + (bots.Max(b => int.Parse(A(b, "id"))) + 1)), ("name", name), ("creator", A(u, "user")),
                     ("creationDate", DateTime.Now.ToString("yyyy-MM-dd")), ("isPrivate", A(r, "isPrivate") != "false" ? "true" : "false"), ("isTemplate", "false"), ("template", A(t, "name")) })
                     nb.SetAttributeValue(k, v);

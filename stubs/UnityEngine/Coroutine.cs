@@ -21,7 +21,7 @@ namespace UnityEngine {
             try {
                 more = routine.MoveNext();
             } catch (System.Exception e) {
-                Debug.LogError(e);
+                Debug.LogError(e.Message);
                 more = false;
             }
             if (!more) {

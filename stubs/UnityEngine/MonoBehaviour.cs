@@ -62,7 +62,7 @@ namespace UnityEngine {
             try {
                 m.Invoke(this, null);
             } catch (TargetInvocationException e) {
-                Debug.LogError(e.InnerException);
+                Debug.LogError(e.InnerException.Message);
             }
         }
     }
