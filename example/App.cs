@@ -89,7 +89,7 @@ public static class App {
             }
             Toggle[] items = dropdown.GetComponentsInChildren<Toggle>();
             if (index < 0 || index < items.Length && !items[index].interactable) {
-                return "no such item to pick: " + value;
+                return "not enabled: " + value;
             }
             dropdown.value = index;
         } else {

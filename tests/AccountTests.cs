@@ -42,7 +42,7 @@ public class AccountTests : SceneTest {
         Assert.Contains("You must sign in first.", screen);
         Assert.Contains("[loginMenuPanel]", screen);
         Do("click PopupHandler.OnOKButtonClicked", "key escape", "click MainMenuHandler.OnMenuClicked");
-        Assert.Contains("no such item", Do("set MainMenuHandler.menuDropDown Log out"));
+        Assert.Contains("not enabled", Do("set MainMenuHandler.menuDropDown Log out"));
         SignUp();
         Do("click MainMenuHandler.OnMenuClicked", "set MainMenuHandler.menuDropDown Website");
         Assert.Contains("OpenURL https://www.botlibre.com", Do("click MainMenuHandler.OnMenuItemSelected"));
