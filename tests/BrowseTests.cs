@@ -18,7 +18,8 @@ public class BrowseTests : SceneTest {
         Assert.Equal(56, BotLibreHandler.instances.Count);
         Assert.Contains("nameText: Mine 56", Do("click BrowseMenuHandler.OnNextPageButtonClicked"));
         Assert.Contains("not enabled", Do("click BrowseMenuHandler.OnNextPageButtonClicked"));
-        Do("click BrowseMenuHandler.OnPreviousPageButtonClicked", "click BrowseMenuHandler.OnSearchButtonClicked", "set PopupInputFieldHandler.inputField julie", "click PopupInputFieldHandler.OnOKButtonClicked");
+        Assert.Contains("not enabled: BrowseMenuHandler.OnPreviousPageButtonClicked", Do("key escape", "key escape", "click MainMenuHandler.OnClickedBrowseButton", "click BrowseMenuHandler.OnPreviousPageButtonClicked"));
+        Do("click BrowseMenuHandler.OnSearchButtonClicked", "set PopupInputFieldHandler.inputField julie", "click PopupInputFieldHandler.OnOKButtonClicked");
         Assert.Equal("Julie", BotLibreHandler.instances.Single().name);
         Assert.Contains("[viewWebMediumPanel]", Do("click BrowseItemButton.HandleClick"));
     }

@@ -27,6 +27,7 @@ public class BrowseMenuHandler : MenuHandler {
         BrowseConfig browse = new BrowseConfig();
         browse.type = "Bot";
         this.browse = browse;
+        page = 0;
         ResetView();
     }
 
@@ -130,6 +131,7 @@ public class BrowseMenuHandler : MenuHandler {
         browse.typeFilter = "Personal";
         browse.contentRating = "Mature";
         this.browse = browse;
+        page = 0;
         ResetView();
     }
 }
