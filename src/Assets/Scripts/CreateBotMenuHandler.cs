@@ -63,13 +63,9 @@ public class CreateBotMenuHandler : MenuHandler
         templateDropdown.AddOptions(options);
         options = new List<Dropdown.OptionData>();
 
-        string imageUrl;
-
         foreach (InstanceConfig config in templates)
         {
-            imageUrl = BotLibreHandler.connection.FetchImage(config.avatar).ToString();
-
-            WWW www = new WWW(imageUrl);
+            WWW www = new WWW(BotLibreHandler.connection.FetchImage(config.avatar).ToString());
             yield return www;
 
             Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));

@@ -28,8 +28,7 @@ public class ViewWebMediumHandler : MenuHandler, IPointerClickHandler
 
         BotLibreHandler.instance = config;
 
-        string desc = ConvertHyperlinks(config.description);
-        descriptionText.text = desc;
+        descriptionText.text = ConvertHyperlinks(config.description);
         actionButton.GetComponentInChildren<Text>().text = "Chat";
 
         StartCoroutine(LoadImage(config.avatar));
@@ -37,9 +36,7 @@ public class ViewWebMediumHandler : MenuHandler, IPointerClickHandler
 
     private IEnumerator LoadImage(string url)
     {
-        string imageUrl = BotLibreHandler.connection.FetchImage(url).ToString();
-
-        WWW www = new WWW(imageUrl);
+        WWW www = new WWW(BotLibreHandler.connection.FetchImage(url).ToString());
         yield return www;
 
         avatarImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
@@ -57,7 +54,7 @@ public class ViewWebMediumHandler : MenuHandler, IPointerClickHandler
         }
         else if (avatar != null && AvatarHandler.avatarMatches.ContainsKey(avatar))
         {
-            BotLibreHandler.Instance.avatar = GameObject.FindObjectOfType<AvatarHandler>().avatars[AvatarHandler.avatarMatches[((InstanceConfig)BotLibreHandler.instance).instanceAvatar]];
+            BotLibreHandler.Instance.avatar = GameObject.FindObjectOfType<AvatarHandler>().avatars[AvatarHandler.avatarMatches[avatar]];
             this.guiHandler.ShowChatPanel();
         }
         else if (PlayerPrefs.HasKey("avatar"))

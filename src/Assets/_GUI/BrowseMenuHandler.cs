@@ -24,9 +24,8 @@ public class BrowseMenuHandler : MenuHandler {
     protected BrowseConfig browse;
 
     public void OnEnable() {
-        BrowseConfig browse = new BrowseConfig();
+        browse = new BrowseConfig();
         browse.type = "Bot";
-        this.browse = browse;
         page = 0;
         ResetView();
     }
@@ -93,10 +92,9 @@ public class BrowseMenuHandler : MenuHandler {
 
     private void OnSearchEntered(string filter) {
         OnSearchClosed();
-        BrowseConfig browse = new BrowseConfig();
+        browse = new BrowseConfig();
         browse.type = "Bot";
         browse.filter = filter;
-        this.browse = browse;
         page = 0;
         ResetView();
     }
@@ -126,11 +124,10 @@ public class BrowseMenuHandler : MenuHandler {
     }
 
     private void GotoMyBots() {
-        BrowseConfig browse = new BrowseConfig();
+        browse = new BrowseConfig();
         browse.type = "Bot";
         browse.typeFilter = "Personal";
         browse.contentRating = "Mature";
-        this.browse = browse;
         page = 0;
         ResetView();
     }
