@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-4: start, log in, sign up, main menu.
+// Start, log in, sign up, main menu.
 public class AccountTests : SceneTest {
     [Fact]
     public void StartRestoresTheSavedLoginFromItsToken() {

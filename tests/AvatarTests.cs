@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12-15: create a bot, customise and edit the avatar, back on every panel.
+// Create a bot, customise and edit the avatar, back on every panel.
 public class AvatarTests : SceneTest {
     [Fact]
     public void CreateBotFromTemplateThenViewIt() {

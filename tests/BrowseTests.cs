@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 5-7: browse, view a bot, the Chat button's avatar.
+// Browse, view a bot, the Chat button's avatar.
 public class BrowseTests : SceneTest {
     [Fact]
     public void BrowsePagesMyBotsSearchAndOpen() {

@@ -3,7 +3,7 @@ using PhoneSpeech;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-11: chat, correction and flag, speech, camera and chat menu.
+// Chat, correction and flag, speech, camera and chat menu.
 public class ChatTests : SceneTest {
     [Fact]
     public void ChatRepliesAndTheAvatarSpeaksWithEmotion() {

@@ -3,7 +3,7 @@ using BotLibre.SDK.Config;
 using BotLibre.SDK.Server;
 using Xunit;
 
-// The SDK against the stand-in server: rules the jobs rest on that no screen shows.
+// The SDK against the stand-in server: rules the screens rest on but do not show.
 public class ServerTests {
     [Fact]
     public void PrivateBotIsHiddenFromOtherUsersAndListedForItsOwner() {

@@ -1,4 +1,4 @@
-// Stands in for the Bot Libre web server: the XML API of botlibre-api.md over HttpListener, from an in-memory store.
+// Stands in for the Bot Libre web server: the Bot Libre XML API over HttpListener, from an in-memory store.
 using System;
 using System.Collections.Generic;
 using System.IO;
